@@ -1,0 +1,81 @@
+using System;
+using System.IO;
+using System.Threading.Tasks;
+
+using Xamarin.Forms;
+using Xamarin.Forms.Xaml;
+
+namespace ImageFilter
+{
+    [XamlCompilation(XamlCompilationOptions.Compile)]
+	public partial class ProcessPage : ContentPage
+	{
+        Stream ss;
+        string ff;
+        int daf, heightgrid;
+        /// <summary>
+        /// The height argument becomes both the grid's height and the crop width, so one number
+        /// sizes the layered images and the saved crop.
+        /// </summary>
+        public ProcessPage(byte[] img,string fil,double dd)
+		{
+			InitializeComponent();
+            DependencyService.Get<IStatusBar>().HideStatusBar();
+
+            daf = Convert.ToInt32(dd);
+            // The stream is made once and handed back by the source delegate, so it can only be
+            // read from the start once.
+            ss = new MemoryStream(img);
+            ff = fil;
+
+            RunPage();
+        }
+
+        public async Task RunPage()
+        {
+            gg.HeightRequest = daf;
+            heightgrid = Convert.ToInt32(gg.HeightRequest);
+            img1.Source = ImageSource.FromStream(() => { return ss; });
+            // Both overlays come from files named by the effect key, such as "F3" plus "0.png" and
+            // "1.png".
+            img2.Source = "F" + ff + "0.png";
+            img3.Source = "F" + ff + "1.png";
+            await Processing();
+        }
+
+        public async Task Processing()
+        {
+            state.Text = "Processing...";
+
+            DateTime now = DateTime.Now.ToLocalTime();
+            string day = now.Day.ToString();
+            string month = now.Month.ToString();
+            string hour = now.Hour.ToString();
+            string min = now.Minute.ToString();
+            string sec = now.Second.ToString();
+
+            // Parts are joined without padding, so 1 Dec and 11 Jan both give "Image111…", and two
+            // saves in the same second reuse one name.
+            string fileName = "Image" + day + month + hour + min + sec + ".jpg";
+
+            float ff = heightgrid;
+
+            // The fixed pause gives the overlays time to draw before the screen is captured.
+            await Task.Delay(2000);
+            state.Text = "Finalizing...";
+            
+            byte[] buff = DependencyService.Get<IScreenshotManager>().CaptureAsync();
+            // The crop height is twice the grid height, so a grid of 400 gives a crop 800 high.
+            byte[] cropimg = DependencyService.Get<IMediaService>().GetCrop(buff, daf, ff * 2);
+            string str = DependencyService.Get<IFileStore>().GetFilePath(cropimg, fileName);
+            
+            // The path is stored under "share" so the previous page can read it after this page is
+            // popped.
+            Application.Current.Properties["share"] = str;
+
+            await Navigation.PopAsync();
+        }
+
+
+    }
+}
