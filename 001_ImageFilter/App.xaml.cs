@@ -1,0 +1,14 @@
+using Xamarin.Forms;
+
+namespace ImageFilter
+{
+    public partial class App : Application
+    {
+        public App()
+        {
+            InitializeComponent();
+
+            MainPage = new NavigationPage(new HomePage());
+        }
+    }
+}
