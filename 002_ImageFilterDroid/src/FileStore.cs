@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using ImageFilter.Droid;
 
+[assembly: Xamarin.Forms.Dependency(typeof(FileStore))]
 namespace ImageFilter.Droid
 {
     public class FileStore : IFileStore
