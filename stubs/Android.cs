@@ -244,9 +244,11 @@ namespace Android.Graphics
         {
             if (x < 0 || y < 0 || width <= 0 || height <= 0 || x + width > source.Width || y + height > source.Height)
                 throw new ArgumentException("x, y, width and height must lie within the source bitmap");
-            var subset = new SKBitmap();
-            source.pixels.ExtractSubset(subset, SKRectI.Create(x, y, width, height));
-            return new Bitmap(subset.Copy());
+            using (var subset = new SKBitmap())
+            {
+                source.pixels.ExtractSubset(subset, SKRectI.Create(x, y, width, height));
+                return new Bitmap(subset.Copy());
+            }
         }
 
         public static Bitmap CreateScaledBitmap(Bitmap src, int dstWidth, int dstHeight, bool filter)
