@@ -48,14 +48,13 @@ namespace ImageFilter
             state.Text = "Processing...";
 
             DateTime now = DateTime.Now.ToLocalTime();
-            string day = now.Day.ToString();
-            string month = now.Month.ToString();
-            string hour = now.Hour.ToString();
-            string min = now.Minute.ToString();
-            string sec = now.Second.ToString();
+            string day = now.Day.ToString("00");
+            string month = now.Month.ToString("00");
+            string hour = now.Hour.ToString("00");
+            string min = now.Minute.ToString("00");
+            string sec = now.Second.ToString("00");
 
-            // Parts are joined without padding, so 1 Dec and 11 Jan both give "Image111…", and two
-            // saves in the same second reuse one name.
+            // Each part is two digits, so 1 Dec ("0112") and 11 Jan ("1101") give different names.
             string fileName = "Image" + day + month + hour + min + sec + ".jpg";
 
             float ff = heightgrid;
