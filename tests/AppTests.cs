@@ -153,7 +153,7 @@ namespace ImageFilter.Tests
         [InlineData("/a/b.pdf", "application/pdf")]
         [InlineData("/a/b.PNG", "image/png")]
         [InlineData("/a/b.jpg", "image/jpg")]
-        [InlineData("/a/b", "application/octetstream")]
+        [InlineData("/a/b", "application/octet-stream")]
         public void Share_type_follows_the_extension(string path, string type)
         {
             DependencyService.Get<IShare>().Show("title", "message", path);

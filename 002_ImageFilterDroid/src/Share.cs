@@ -36,7 +36,7 @@ namespace ImageFilter.Droid
           datatype = "image/jpg";
           break;
         default:
-          datatype = "application/octetstream";
+          datatype = "application/octet-stream";
           break;
       }
       var intent = new Intent(Intent.ActionSend);
