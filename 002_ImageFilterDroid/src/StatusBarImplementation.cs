@@ -9,16 +9,14 @@ namespace ImageFilter.Droid
     public class StatusBarImplementation : IStatusBar
     {
         /// <summary>
-        /// Holds the window flags from the most recent HideStatusBar call. ShowStatusBar restores
-        /// exactly these flags.
+        /// Holds the window flags from the most recent HideStatusBar call. ShowStatusBar brings these
+        /// flags back and clears Fullscreen.
         /// </summary>
         private WindowManagerFlags _originalFlags;
         public void HideStatusBar()
         {
             var activity = (Activity)Forms.Context;
             WindowManagerLayoutParams attrs = activity.Window.Attributes;
-            // Calling Hide twice in a row records flags that already include Fullscreen, so a
-            // later Show would not restore the bar.
             _originalFlags = attrs.Flags;
             attrs.Flags |= WindowManagerFlags.Fullscreen;
             activity.Window.Attributes = attrs;
@@ -28,9 +26,8 @@ namespace ImageFilter.Droid
         {
             var activity = (Activity)Forms.Context;
             WindowManagerLayoutParams attrs = activity.Window.Attributes;
-            // If Show runs before any Hide, the flags field is still its default, so every window
-            // flag is cleared.
-            attrs.Flags = _originalFlags;
+            // The window's current flags are kept, so a Show before any Hide clears nothing else.
+            attrs.Flags = (attrs.Flags | _originalFlags) & ~WindowManagerFlags.Fullscreen;
             activity.Window.Attributes = attrs;
         }
     }
