@@ -149,8 +149,16 @@ namespace ImageFilter.Droid
         {
             int setHeight = (int)height;
             int setWidth = bitmap.Width;
-            var croppedBitmap = Bitmap.CreateBitmap(bitmap, 0, 0, setWidth, setHeight);
-            bitmap.Recycle();
+            Bitmap croppedBitmap;
+            try
+            {
+                croppedBitmap = Bitmap.CreateBitmap(bitmap, 0, 0, setWidth, setHeight);
+            }
+            finally
+            {
+                // Recycled also when CreateBitmap throws, so the source is never left behind.
+                bitmap.Recycle();
+            }
             // create a stream to get the data out of the image 
             using (MemoryStream ms = new MemoryStream())
             {
