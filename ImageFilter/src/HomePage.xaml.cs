@@ -16,11 +16,11 @@ namespace ImageFilter
         string filePath = "";
         string filter = "";
 
-        bool next, exit, check = true;
+        bool saving, exit, noImage = true;
 
         byte[] imgbytes;
 
-        double dd, hh;
+        double pageWidth, pageHeight;
 
 
         public HomePage()
@@ -34,16 +34,16 @@ namespace ImageFilter
 
         /// <summary>
         /// Makes the preview grid square to the page width, capped at 600; e.g. width 400 gives
-        /// height 400, width 800 gives 600. dd is later passed to ProcessPage.
+        /// height 400, width 800 gives 600. pageWidth is later passed to ProcessPage.
         /// </summary>
-        public void Runn()
+        public void SizePreviewGrid()
         {
-            dd = Width;
-            hh = Height;
+            pageWidth = Width;
+            pageHeight = Height;
 
-            if (dd <= 600)
+            if (pageWidth <= 600)
             {
-                gg.HeightRequest = dd;
+                gg.HeightRequest = pageWidth;
             }
             else
             {
@@ -56,17 +56,17 @@ namespace ImageFilter
 
 
         /// <summary>
-        /// Only reachable once a photo was picked (check false) and a filter tapped (filter set).
-        /// Setting next before the push makes OnAppearing, on return from ProcessPage, swap Save
+        /// Only reachable once a photo was picked (noImage false) and a filter tapped (filter set).
+        /// Setting saving before the push makes OnAppearing, on return from ProcessPage, swap Save
         /// for Share and show "Saved!".
         /// </summary>
         async void Handle_Tapped_3(object sender, EventArgs e)
         {
-            if (check == false && filter != "")
+            if (noImage == false && filter != "")
             {
-                next = true;
+                saving = true;
                 adInterstitial.ShowAd();
-                await Navigation.PushAsync(new ProcessPage(imgbytes, filter,dd));
+                await Navigation.PushAsync(new ProcessPage(imgbytes, filter,pageWidth));
             }
             else
             {
@@ -87,7 +87,7 @@ namespace ImageFilter
        }
 
         /// <summary>
-        /// Any failure, including a cancelled pick that leaves arg null, lands in the catch and
+        /// Any failure, including a cancelled pick that leaves photo null, lands in the catch and
         /// restores the add button.
         /// </summary>
         async void Handle_Tapped(object sender, EventArgs e)
@@ -95,22 +95,22 @@ namespace ImageFilter
             busy.IsVisible = true; busy.IsRunning = true;
             add_img.IsVisible = false;
 
-            Runn();
+            SizePreviewGrid();
 
             try
             {
-                MediaFile arg = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions()
+                MediaFile photo = await CrossMedia.Current.PickPhotoAsync(new PickMediaOptions()
                 {
                     PhotoSize = PhotoSize.MaxWidthHeight
                 });
 
-                filePath = arg.Path;
+                filePath = photo.Path;
 
                 var memoryStream = new MemoryStream();
 
-                arg.GetStream().CopyTo(memoryStream);
+                photo.GetStream().CopyTo(memoryStream);
 
-                arg.Dispose();
+                photo.Dispose();
 
                 imgbytes = memoryStream.ToArray();
 
@@ -126,7 +126,7 @@ namespace ImageFilter
                 // The lambda always returns the same stream, so the image can be read from it only
                 // once.
                 sel_img.Source = ImageSource.FromStream(() => { return memo; });
-                check = false;
+                noImage = false;
             }
             catch
             {
@@ -222,24 +222,24 @@ namespace ImageFilter
 
 
      /// <summary>
-     /// Runs on every appearance, including the first; next is cleared after use, so the saved
+     /// Runs on every appearance, including the first; saving is cleared after use, so the saved
      /// state shows only on the first return from ProcessPage.
      /// </summary>
      protected override void OnAppearing()
         {
             base.OnAppearing();
-            if (next)
+            if (saving)
             {               
                 g3.IsVisible = false;
                 g4.IsVisible = true; g5.IsVisible = true;
                 DependencyService.Get<IMessage>().ShortAlert("Saved!");
             }
-            next = false;
+            saving = false;
         }
 
 
         /// <summary>
-        /// Resets the view to the add button, but imgbytes, filter and check keep their values.
+        /// Resets the view to the add button, but imgbytes, filter and noImage keep their values.
         /// </summary>
         void Handle_Tapped_4(object sender, EventArgs e)
         {
