@@ -11,19 +11,15 @@ namespace ImageFilter.Droid
         /// Saves the bytes under an "Image Filter" folder in external storage and returns the full
         /// path. An existing file with the same name is overwritten.
         /// </summary>
-        public string GetFilePath(byte[] img, string llocal)
+        public string GetFilePath(byte[] img, string fileName)
         {
             string localpath =
               Path.Combine(Android.OS.Environment.ExternalStorageDirectory.AbsolutePath + "/Image Filter");
             // CreateDirectory does nothing if the folder already exists, so repeated saves need no
             // check.
             Directory.CreateDirectory(localpath);
-            string docsPath =
-              System.Environment.GetFolderPath(System.Environment.SpecialFolder.MyDocuments);
-            string filename = llocal;
-
             string localFilename =
-              Path.Combine(localpath, filename);
+              Path.Combine(localpath, fileName);
             File.WriteAllBytes(localFilename, img);
             return localFilename;
         }

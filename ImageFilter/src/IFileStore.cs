@@ -5,6 +5,6 @@ namespace ImageFilter
     /// </summary>
     public interface IFileStore
     {
-        string GetFilePath(byte[] img, string ll);
+        string GetFilePath(byte[] img, string fileName);
     }
 }
