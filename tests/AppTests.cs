@@ -19,6 +19,10 @@ namespace ImageFilter.Tests
         readonly string storage = Path.Combine(Path.GetTempPath(), "imagefilter-" + Guid.NewGuid());
         readonly MainActivity activity = new MainActivity();
 
+        // The test host keeps a pool thread blocked on its socket; with few cores the pool then holds
+        // back a timer's continuation past the half second the waits below allow.
+        static AppTests() { ThreadPool.SetMinThreads(16, 16); }
+
         public AppTests()
         {
             System.Environment.SetEnvironmentVariable("EXTERNAL_STORAGE", storage);
