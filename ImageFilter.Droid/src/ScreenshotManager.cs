@@ -11,7 +11,7 @@ namespace ImageFilter.Droid
   {
     public static Activity Activity { get; set; }
 
-    public byte[] CaptureAsync()
+    public byte[] Capture()
     {
         // Activity is overwritten from Forms.Context on every call, so any value set from outside
         // is replaced.

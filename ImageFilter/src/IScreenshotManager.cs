@@ -5,6 +5,6 @@ namespace ImageFilter
     /// </summary>
     public interface IScreenshotManager
     {
-        byte[] CaptureAsync();
+        byte[] Capture();
     }
 }

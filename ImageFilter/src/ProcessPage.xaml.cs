@@ -61,7 +61,7 @@ namespace ImageFilter
             await Task.Delay(2000);
             state.Text = "Finalizing...";
             
-            byte[] buff = DependencyService.Get<IScreenshotManager>().CaptureAsync();
+            byte[] buff = DependencyService.Get<IScreenshotManager>().Capture();
             // The crop height is twice the grid height, so a grid of 400 gives a crop 800 high.
             byte[] cropimg = DependencyService.Get<IMediaService>().GetCrop(buff, size, gridHeight * 2);
             string path = DependencyService.Get<IFileStore>().GetFilePath(cropimg, fileName);
